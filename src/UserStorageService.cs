@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Dapper;
+using Mono.Data.Sqlite;
+
+namespace Telbeno.Lmo.UsaService
+{
+    /// <summary>
+    /// IUserStorageService over SQLite: each storage area is one database, whose connection string App.config
+    /// names LocalUsa or RemoteUsa. Dapper binds every value as a parameter and maps rows to the data contracts,
+    /// each stored in the table named as its type.
+    /// </summary>
+    public class UserStorageService : IUserStorageService
+    {
+        /// <summary>
+        /// Opens the database of the area that localUsa picks and creates the tables of Schema.sql when missing.
+        /// </summary>
+        private static IDbConnection Open(bool localUsa)
+        {
+            var connection = new SqliteConnection(ConfigurationManager.ConnectionStrings[localUsa ? "LocalUsa" : "RemoteUsa"].ConnectionString);
+            connection.Open();
+            connection.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema.sql")));
+            return connection;
+        }
+
+        /// <summary>
+        /// Runs one statement on the area that localUsa picks and returns the rows it stored, changed or removed.
+        /// </summary>
+        private static int Execute(bool localUsa, string sql, object args)
+        {
+            using (var connection = Open(localUsa))
+            {
+                return connection.Execute(sql, args);
+            }
+        }
+
+        /// <summary>
+        /// Stores item unless its key is stored already, a column per property of T.
+        /// </summary>
+        private static int Add<T>(bool localUsa, T item)
+        {
+            var names = typeof(T).GetProperties().Select(p => p.Name).ToList();
+            return Execute(localUsa, "INSERT OR IGNORE INTO " + typeof(T).Name + " (" + string.Join(", ", names) + ") VALUES (@" + string.Join(", @", names) + ")", item);
+        }
+
+        /// <summary>
+        /// One page of the rows of T's table that match where and whose filterColumn contains filter, in that order;
+        /// count is set to the rows that match before paging. pageNum counts from 1, and a pageSize of 0 or less
+        /// returns every row.
+        /// </summary>
+        private static List<T> Page<T>(bool localUsa, string where, string filterColumn, string order, int pageSize, int pageNum, ref int count, string filter, object args)
+        {
+            var parameters = new DynamicParameters(args);
+            parameters.Add("filter", "%" + filter + "%");
+            parameters.Add("take", pageSize > 0 ? pageSize : -1);
+            parameters.Add("skip", pageSize > 0 ? (pageNum - 1) * pageSize : 0);
+            var from = " FROM " + typeof(T).Name + " WHERE " + where + " AND IFNULL(" + filterColumn + ", '') LIKE @filter";
+            using (var connection = Open(localUsa))
+            {
+                count = connection.ExecuteScalar<int>("SELECT COUNT(*)" + from, parameters);
+                return connection.Query<T>("SELECT *" + from + " ORDER BY " + order + " LIMIT @take OFFSET @skip", parameters).ToList();
+            }
+        }
+
+        public int AddLmoUser(bool localUsa, string userId, LmoUser user) => Add(localUsa, user);
+
+        public int UpdateLmoUser(bool localUsa, string userId, LmoUser user) => Execute(localUsa, "UPDATE LmoUser SET UserName = @UserName WHERE UserID = @UserID", user);
+
+        public int DeleteLmoUser(bool localUsa, string userId, LmoUser user) => Execute(localUsa, "DELETE FROM LmoUser WHERE UserID = @UserID", user);
+
+        public List<LmoUser> GetAllLmoUser(bool localUsa, string userId, int pageSize, int pageNum, ref int count, string filter) => Page<LmoUser>(localUsa, "1", "UserName", "UserName", pageSize, pageNum, ref count, filter, null);
+
+        public int AddLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Add(localUsa, doc);
+
+        public int UpdateLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Execute(localUsa, "UPDATE LmoDocument SET Title = @Title, IsShared = @IsShared, ComputerName = @ComputerName, Location = @Location, DocumentType = @DocumentType, TouchPoint = @TouchPoint WHERE DocumentID = @DocumentID", doc);
+
+        public int DeleteLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Execute(localUsa, "DELETE FROM LmoDocument WHERE DocumentID = @DocumentID", doc);
+
+        public List<LmoDocument> GetAllLmoDocument(bool localUsa, string userId, int pageSize, int pageNum, ref int count, string filter) => Page<LmoDocument>(localUsa, "1", "Title", "TouchPoint DESC", pageSize, pageNum, ref count, filter, null);
+
+        /// <summary>
+        /// Stores the user and the document, under docId, as the Add calls do, then sets the document's TouchPoint
+        /// to now; returns the user row stored and the document row touched.
+        /// </summary>
+        public int TouchLmoDocumentOrEmail(bool localUsa, string userId, string docId, LmoUser lmoUser, LmoDocument lmoDocument)
+        {
+            lmoDocument.DocumentID = docId;
+            AddLmoDocumentOrEmail(localUsa, userId, lmoDocument);
+            return AddLmoUser(localUsa, userId, lmoUser) + Execute(localUsa, "UPDATE LmoDocument SET TouchPoint = @now WHERE DocumentID = @docId", new { now = DateTime.Now, docId });
+        }
+
+        public List<LmoPinnedItem> GetAllPinnedItemsForALmoDocument(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
+        public List<LmoPinnedItem> GetMyPinnedItemsForAllLmoDocuments(bool localUsa, string userId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
+        public int PinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item) => throw new NotImplementedException();
+        public int PinItemForUserDocument(bool localUsa, string userId, LmoPinnedItem item, LmoUser lmoUser, LmoDocument lmoDocument) => throw new NotImplementedException();
+        public int UnpinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item) => throw new NotImplementedException();
+        public int UnpinAllForALmoDocument(bool localUsa, string userId, string documentId) => throw new NotImplementedException();
+        public int DeleteAllPinsForUser(bool localUsa, string userId) => throw new NotImplementedException();
+        public int DeleteAllPinsForUserOlderThanGivenDate(bool localUsa, string userId, DateTime givenDate) => throw new NotImplementedException();
+        public int GetPinCountForALmoDocument(bool localUsa, string userId, string documentId) => throw new NotImplementedException();
+        public int GetPinCountForAllLmoDocuments(bool localUsa, string userId) => throw new NotImplementedException();
+        public int AddLmoNoteForPinnedItem(bool localUsa, string userId, LmoNote note) => throw new NotImplementedException();
+        public LmoNote GetLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => throw new NotImplementedException();
+        public int DeleteLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => throw new NotImplementedException();
+        public long GetCurrentLocalDbSpaceUsage(bool localUsa, string userId) => throw new NotImplementedException();
+        public int SetLocalDbSpaceUsageLimit(bool localUsa, string userId, long spaceInBytes) => throw new NotImplementedException();
+        public long GetLocalDbSpaceUsageLimit(bool localUsa, string userId) => throw new NotImplementedException();
+        public long GetFreeDiskSpaceAvailableForLocalDb(bool localUsa, string userId) => throw new NotImplementedException();
+        public bool IsLocalDbSizeReachedMaxLimit(bool localUsa, string userId) => throw new NotImplementedException();
+        public bool IsLocalDbSizeApproachingMaxLimit(bool localUsa, string userId) => throw new NotImplementedException();
+        public bool IsLocalDbSizeLimitShowWarningOn(bool localUsa, string userId) => throw new NotImplementedException();
+        public int SetLocalDbSizeLimitShowWarning(bool localUsa, string userId, bool settings) => throw new NotImplementedException();
+        public int DeleteAllEventsForUser(bool localUsa, string userId) => throw new NotImplementedException();
+        public int DeleteAllEventsForUserOlderThanGivenDate(bool localUsa, string userId, DateTime givenDate) => throw new NotImplementedException();
+        public int DeleteAllEventsForDocument(bool localUsa, string userId, string docId) => throw new NotImplementedException();
+        public int DeleteEvent(bool localUsa, string userId, string eventId) => throw new NotImplementedException();
+        public int DeleteEvents(bool localUsa, string userId, List<string> eventIds) => throw new NotImplementedException();
+        public int UpdateEvent(bool localUsa, string userId, LmoEvent lmoEvent) => throw new NotImplementedException();
+        public int InsertEvents(bool localUsa, string userId, string documentId, List<LmoEvent> lmoEvents) => throw new NotImplementedException();
+        public List<LmoEvent> GetEvents(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
+        public List<LmoEvent> GetActiveEvents(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
+        public string GetInitEventForLmoDocument(bool localUsa, string userId, string docId) => throw new NotImplementedException();
+    }
+}
