@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using Xunit;
+
+namespace Telbeno.Lmo.UsaService.Tests
+{
+    /// <summary>
+    /// Each test calls the service as a client does, over BasicHttpBinding to the host that Program makes, and
+    /// tags what it stores with a new id so that earlier runs do not count.
+    /// </summary>
+    public class UserStorageServiceTests
+    {
+        private static readonly ServiceHost Host = Open();
+        private static readonly IUserStorageService Client = new ChannelFactory<IUserStorageService>(new BasicHttpBinding(), Host.BaseAddresses[0].ToString()).CreateChannel();
+        private readonly string tag = Guid.NewGuid().ToString();
+        private int count = -1;
+
+        private static ServiceHost Open()
+        {
+            var host = Program.CreateHost();
+            host.Open();
+            return host;
+        }
+
+        [Fact]
+        public void StartServesTheContractAtTheConfiguredAddress()
+        {
+            Assert.Equal("http://localhost:8733/UserStorageAreaService", Host.Description.Endpoints[0].Address.Uri.ToString());
+            Assert.Empty(Client.GetAllLmoUser(true, "u", 0, 1, ref count, tag));
+            Assert.Equal(0, count);
+        }
+
+        [Fact]
+        public void UsersAreStoredOnceRenamedPagedFilteredAndDeletedInTheirArea()
+        {
+            foreach (var name in new[] { "c", "a", "b", "a" })
+            {
+                Client.AddLmoUser(true, "u", new LmoUser { UserID = tag + name, UserName = tag + name });
+            }
+            Assert.Equal(1, Client.UpdateLmoUser(true, "u", new LmoUser { UserID = tag + "a", UserName = tag + "z" }));
+            Assert.Equal(tag + "a", Client.GetAllLmoUser(true, "u", 2, 2, ref count, tag).Single().UserID);
+            Assert.Equal(3, count);
+            Assert.Single(Client.GetAllLmoUser(true, "u", 0, 1, ref count, tag.ToUpper() + "Z"));
+            Assert.Empty(Client.GetAllLmoUser(false, "u", 0, 1, ref count, tag));
+            Assert.Equal(1, Client.DeleteLmoUser(true, "u", new LmoUser { UserID = tag + "a" }));
+            Assert.Equal(0, Client.DeleteLmoUser(true, "u", new LmoUser { UserID = tag + "a" }));
+        }
+
+        [Fact]
+        public void DocumentsAreStoredUpdatedListedLatestFirstTouchedAndDeleted()
+        {
+            var old = new LmoDocument { DocumentID = tag + "1", Title = tag, TouchPoint = new DateTime(2020, 1, 2, 3, 4, 5), IsShared = true };
+            Client.AddLmoDocumentOrEmail(true, "u", new LmoDocument { DocumentID = tag + "2", Title = tag + "mail", TouchPoint = new DateTime(2021, 1, 1) });
+            Assert.Equal(1, Client.AddLmoDocumentOrEmail(true, "u", old));
+            Assert.Equal(0, Client.AddLmoDocumentOrEmail(true, "u", old));
+            old.Location = "/docs";
+            Assert.Equal(1, Client.UpdateLmoDocumentOrEmail(true, "u", old));
+            var stored = Client.GetAllLmoDocument(true, "u", 0, 1, ref count, tag);
+            Assert.Equal(new[] { tag + "2", tag + "1" }, stored.Select(d => d.DocumentID));
+            Assert.True(stored[1].IsShared && stored[1].Location == "/docs" && stored[1].TouchPoint == old.TouchPoint);
+            Assert.Single(Client.GetAllLmoDocument(true, "u", 0, 1, ref count, tag + "MAIL"));
+
+            var before = DateTime.Now.AddSeconds(-1);
+            var user = new LmoUser { UserID = tag, UserName = tag };
+            Assert.Equal(2, Client.TouchLmoDocumentOrEmail(true, "u", tag + "3", user, new LmoDocument()));
+            Assert.Equal(1, Client.TouchLmoDocumentOrEmail(true, "u", tag + "1", user, old));
+            stored = Client.GetAllLmoDocument(true, "u", 0, 1, ref count, "");
+            Assert.Equal(new[] { tag + "1", tag + "3" }, stored.Take(2).Select(d => d.DocumentID));
+            Assert.True(stored[1].TouchPoint > before);
+            Assert.Single(Client.GetAllLmoUser(true, "u", 0, 1, ref count, tag));
+            Assert.Equal(1, Client.DeleteLmoDocumentOrEmail(true, "u", old));
+            Assert.Equal(0, Client.DeleteLmoDocumentOrEmail(true, "u", old));
+        }
+    }
+}
