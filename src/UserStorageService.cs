@@ -93,6 +93,7 @@ namespace Telbeno.Lmo.UsaService
             return AddLmoUser(localUsa, userId, lmoUser) + Execute(localUsa, "UPDATE LmoDocument SET TouchPoint = @now WHERE DocumentID = @docId", new { now = DateTime.Now, docId });
         }
 
+        // Pins and notes, events and database space: not served yet, each answers with a fault.
         public List<LmoPinnedItem> GetAllPinnedItemsForALmoDocument(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
         public List<LmoPinnedItem> GetMyPinnedItemsForAllLmoDocuments(bool localUsa, string userId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
         public int PinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item) => throw new NotImplementedException();
