@@ -17,6 +17,24 @@ namespace Telbeno.Lmo.UsaService
     public class UserStorageService : IUserStorageService
     {
         /// <summary>
+        /// Lets Dapper store the Uri members of the contracts as their text.
+        /// </summary>
+        static UserStorageService()
+        {
+            SqlMapper.AddTypeHandler(new UriHandler());
+        }
+
+        /// <summary>
+        /// Binds a Uri as its text, or null, and reads the text back as a Uri.
+        /// </summary>
+        private class UriHandler : SqlMapper.TypeHandler<Uri>
+        {
+            public override void SetValue(IDbDataParameter parameter, Uri value) => parameter.Value = (object)value?.OriginalString ?? DBNull.Value;
+
+            public override Uri Parse(object value) => new Uri((string)value, UriKind.RelativeOrAbsolute);
+        }
+
+        /// <summary>
         /// Opens the database of the area that localUsa picks and creates the tables of Schema.sql when missing.
         /// </summary>
         private static IDbConnection Open(bool localUsa)
@@ -39,12 +57,25 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Stores item unless its key is stored already, a column per property of T.
+        /// Runs one query on the area that localUsa picks and returns its first row, or the default of T where there
+        /// is none.
         /// </summary>
-        private static int Add<T>(bool localUsa, T item)
+        private static T First<T>(bool localUsa, string sql, object args)
+        {
+            using (var connection = Open(localUsa))
+            {
+                return connection.QueryFirstOrDefault<T>(sql, args);
+            }
+        }
+
+        /// <summary>
+        /// Stores item, a column per property of T, unless its key is stored already; a conflict of REPLACE
+        /// replaces the stored row instead.
+        /// </summary>
+        private static int Add<T>(bool localUsa, T item, string conflict = "IGNORE")
         {
             var names = typeof(T).GetProperties().Select(p => p.Name).ToList();
-            return Execute(localUsa, "INSERT OR IGNORE INTO " + typeof(T).Name + " (" + string.Join(", ", names) + ") VALUES (@" + string.Join(", @", names) + ")", item);
+            return Execute(localUsa, "INSERT OR " + conflict + " INTO " + typeof(T).Name + " (" + string.Join(", ", names) + ") VALUES (@" + string.Join(", @", names) + ")", item);
         }
 
         /// <summary>
@@ -93,20 +124,53 @@ namespace Telbeno.Lmo.UsaService
             return AddLmoUser(localUsa, userId, lmoUser) + Execute(localUsa, "UPDATE LmoDocument SET TouchPoint = @now WHERE DocumentID = @docId", new { now = DateTime.Now, docId });
         }
 
-        // Pins and notes, events and database space: not served yet, each answers with a fault.
-        public List<LmoPinnedItem> GetAllPinnedItemsForALmoDocument(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
-        public List<LmoPinnedItem> GetMyPinnedItemsForAllLmoDocuments(bool localUsa, string userId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
-        public int PinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item) => throw new NotImplementedException();
-        public int PinItemForUserDocument(bool localUsa, string userId, LmoPinnedItem item, LmoUser lmoUser, LmoDocument lmoDocument) => throw new NotImplementedException();
-        public int UnpinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item) => throw new NotImplementedException();
-        public int UnpinAllForALmoDocument(bool localUsa, string userId, string documentId) => throw new NotImplementedException();
-        public int DeleteAllPinsForUser(bool localUsa, string userId) => throw new NotImplementedException();
-        public int DeleteAllPinsForUserOlderThanGivenDate(bool localUsa, string userId, DateTime givenDate) => throw new NotImplementedException();
-        public int GetPinCountForALmoDocument(bool localUsa, string userId, string documentId) => throw new NotImplementedException();
-        public int GetPinCountForAllLmoDocuments(bool localUsa, string userId) => throw new NotImplementedException();
-        public int AddLmoNoteForPinnedItem(bool localUsa, string userId, LmoNote note) => throw new NotImplementedException();
-        public LmoNote GetLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => throw new NotImplementedException();
-        public int DeleteLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => throw new NotImplementedException();
+        public List<LmoPinnedItem> GetAllPinnedItemsForALmoDocument(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => Page<LmoPinnedItem>(localUsa, "PinDocument = @documentId", "Title", "PinDateTime DESC", pageSize, pageNum, ref count, filter, new { documentId });
+
+        public List<LmoPinnedItem> GetMyPinnedItemsForAllLmoDocuments(bool localUsa, string userId, int pageSize, int pageNum, ref int count, string filter) => Page<LmoPinnedItem>(localUsa, "PinUser = @userId", "Title", "PinDateTime DESC", pageSize, pageNum, ref count, filter, new { userId });
+
+        public int PinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item)
+        {
+            item.PinUser = userId;
+            return Add(localUsa, item);
+        }
+
+        /// <summary>
+        /// Stores the user and the document as the Add calls do, then the item pinned by that user on that document;
+        /// returns the rows stored.
+        /// </summary>
+        public int PinItemForUserDocument(bool localUsa, string userId, LmoPinnedItem item, LmoUser lmoUser, LmoDocument lmoDocument)
+        {
+            item.PinUser = lmoUser.UserID;
+            item.PinDocument = lmoDocument.DocumentID;
+            return AddLmoUser(localUsa, userId, lmoUser) + AddLmoDocumentOrEmail(localUsa, userId, lmoDocument) + Add(localUsa, item);
+        }
+
+        public int UnpinItemForALmoDocument(bool localUsa, string userId, LmoPinnedItem item) => Execute(localUsa, "DELETE FROM LmoPinnedItem WHERE PinID = @PinID", item);
+
+        public int UnpinAllForALmoDocument(bool localUsa, string userId, string documentId) => Execute(localUsa, "DELETE FROM LmoPinnedItem WHERE PinDocument = @documentId", new { documentId });
+
+        public int DeleteAllPinsForUser(bool localUsa, string userId) => Execute(localUsa, "DELETE FROM LmoPinnedItem WHERE PinUser = @userId", new { userId });
+
+        public int DeleteAllPinsForUserOlderThanGivenDate(bool localUsa, string userId, DateTime givenDate) => Execute(localUsa, "DELETE FROM LmoPinnedItem WHERE PinUser = @userId AND PinDateTime < @givenDate", new { userId, givenDate });
+
+        public int GetPinCountForALmoDocument(bool localUsa, string userId, string documentId) => First<int>(localUsa, "SELECT COUNT(*) FROM LmoPinnedItem WHERE PinDocument = @documentId", new { documentId });
+
+        public int GetPinCountForAllLmoDocuments(bool localUsa, string userId) => First<int>(localUsa, "SELECT COUNT(*) FROM LmoPinnedItem WHERE PinUser = @userId", new { userId });
+
+        /// <summary>
+        /// Stores the caller's note on its pin, replacing the pin's earlier note.
+        /// </summary>
+        public int AddLmoNoteForPinnedItem(bool localUsa, string userId, LmoNote note)
+        {
+            note.UserID = userId;
+            return Add(localUsa, note, "REPLACE");
+        }
+
+        public LmoNote GetLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => First<LmoNote>(localUsa, "SELECT * FROM LmoNote WHERE PinID = @pinId", new { pinId });
+
+        public int DeleteLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => Execute(localUsa, "DELETE FROM LmoNote WHERE PinID = @pinId", new { pinId });
+
+        // Events and database space: not served yet, each answers with a fault.
         public long GetCurrentLocalDbSpaceUsage(bool localUsa, string userId) => throw new NotImplementedException();
         public int SetLocalDbSpaceUsageLimit(bool localUsa, string userId, long spaceInBytes) => throw new NotImplementedException();
         public long GetLocalDbSpaceUsageLimit(bool localUsa, string userId) => throw new NotImplementedException();

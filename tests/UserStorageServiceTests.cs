@@ -72,5 +72,49 @@ namespace Telbeno.Lmo.UsaService.Tests
             Assert.Equal(1, Client.DeleteLmoDocumentOrEmail(true, "u", old));
             Assert.Equal(0, Client.DeleteLmoDocumentOrEmail(true, "u", old));
         }
+
+        private LmoPinnedItem Pin(string title, int year) => new LmoPinnedItem { PinID = tag + title, Title = title, PinDocument = tag, PinDateTime = new DateTime(year, 1, 1) };
+
+        [Fact]
+        public void PinsKeepTheirUrlsAndAreListedLatestFirstPagedFilteredAndCounted()
+        {
+            var first = Pin("first", 2020);
+            first.URL = new Uri("http://example.org/a?b=c#d");
+            Client.PinItemForALmoDocument(true, tag, first);
+            Client.PinItemForALmoDocument(true, tag, Pin("second", 2022));
+            Assert.Equal(3, Client.PinItemForUserDocument(true, tag, Pin("third", 2021), new LmoUser { UserID = tag + "u" }, new LmoDocument { DocumentID = tag }));
+            Assert.Equal(new[] { "second", "third" }, Client.GetAllPinnedItemsForALmoDocument(true, "u", tag, 2, 1, ref count, null).Select(p => p.Title));
+            Assert.Equal(3, count);
+            var stored = Client.GetMyPinnedItemsForAllLmoDocuments(true, tag, 0, 1, ref count, "FIR").Single();
+            Assert.True(stored.URL == first.URL && stored.PinDateTime == first.PinDateTime && stored.PinUser == tag);
+            Assert.Equal(3, Client.GetPinCountForALmoDocument(true, "u", tag));
+            Assert.Equal(1, Client.GetPinCountForAllLmoDocuments(true, tag + "u"));
+        }
+
+        [Fact]
+        public void UnpinningRemovesByPinOlderThanADateDocumentAndUser()
+        {
+            foreach (var year in new[] { 2019, 2020, 2021 })
+            {
+                Client.PinItemForALmoDocument(true, tag, Pin(year.ToString(), year));
+            }
+            Client.PinItemForALmoDocument(true, tag + "u", Pin("other", 2018));
+            Assert.Equal(1, Client.UnpinItemForALmoDocument(true, tag, Pin("2021", 1)));
+            Assert.Equal(0, Client.UnpinItemForALmoDocument(true, tag, Pin("2021", 1)));
+            Assert.Equal(1, Client.DeleteAllPinsForUserOlderThanGivenDate(true, tag, new DateTime(2020, 1, 1)));
+            Assert.Equal(1, Client.DeleteAllPinsForUser(true, tag + "u"));
+            Assert.Equal(1, Client.UnpinAllForALmoDocument(true, tag, tag));
+        }
+
+        [Fact]
+        public void APinHasOneNoteThatIsReplacedReadAndDeleted()
+        {
+            Client.AddLmoNoteForPinnedItem(true, tag, new LmoNote { PinID = tag, NoteBody = "old" });
+            Assert.Equal(1, Client.AddLmoNoteForPinnedItem(true, tag, new LmoNote { PinID = tag, NoteBody = "new" }));
+            var note = Client.GetLmoNoteForPinnedItem(true, "u", tag);
+            Assert.True(note.NoteBody == "new" && note.UserID == tag);
+            Assert.Equal(1, Client.DeleteLmoNoteForPinnedItem(true, tag, tag));
+            Assert.Null(Client.GetLmoNoteForPinnedItem(true, tag, tag));
+        }
     }
 }
