@@ -79,6 +79,15 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
+        /// Gives the stored row of T whose key, the first property of T, is that of item the other values of item.
+        /// </summary>
+        private static int Update<T>(bool localUsa, T item)
+        {
+            var names = typeof(T).GetProperties().Select(p => p.Name).ToList();
+            return Execute(localUsa, "UPDATE " + typeof(T).Name + " SET " + string.Join(", ", names.Skip(1).Select(n => n + " = @" + n)) + " WHERE " + names[0] + " = @" + names[0], item);
+        }
+
+        /// <summary>
         /// One page of the rows of T's table that match where and whose filterColumn contains filter, in that order;
         /// count is set to the rows that match before paging. pageNum counts from 1, and a pageSize of 0 or less
         /// returns every row.
@@ -99,7 +108,7 @@ namespace Telbeno.Lmo.UsaService
 
         public int AddLmoUser(bool localUsa, string userId, LmoUser user) => Add(localUsa, user);
 
-        public int UpdateLmoUser(bool localUsa, string userId, LmoUser user) => Execute(localUsa, "UPDATE LmoUser SET UserName = @UserName WHERE UserID = @UserID", user);
+        public int UpdateLmoUser(bool localUsa, string userId, LmoUser user) => Update(localUsa, user);
 
         public int DeleteLmoUser(bool localUsa, string userId, LmoUser user) => Execute(localUsa, "DELETE FROM LmoUser WHERE UserID = @UserID", user);
 
@@ -107,7 +116,7 @@ namespace Telbeno.Lmo.UsaService
 
         public int AddLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Add(localUsa, doc);
 
-        public int UpdateLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Execute(localUsa, "UPDATE LmoDocument SET Title = @Title, IsShared = @IsShared, ComputerName = @ComputerName, Location = @Location, DocumentType = @DocumentType, TouchPoint = @TouchPoint WHERE DocumentID = @DocumentID", doc);
+        public int UpdateLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Update(localUsa, doc);
 
         public int DeleteLmoDocumentOrEmail(bool localUsa, string userId, LmoDocument doc) => Execute(localUsa, "DELETE FROM LmoDocument WHERE DocumentID = @DocumentID", doc);
 
@@ -170,7 +179,7 @@ namespace Telbeno.Lmo.UsaService
 
         public int DeleteLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => Execute(localUsa, "DELETE FROM LmoNote WHERE PinID = @pinId", new { pinId });
 
-        // Events and database space: not served yet, each answers with a fault.
+        // Database space: not served yet, each answers with a fault.
         public long GetCurrentLocalDbSpaceUsage(bool localUsa, string userId) => throw new NotImplementedException();
         public int SetLocalDbSpaceUsageLimit(bool localUsa, string userId, long spaceInBytes) => throw new NotImplementedException();
         public long GetLocalDbSpaceUsageLimit(bool localUsa, string userId) => throw new NotImplementedException();
@@ -179,15 +188,32 @@ namespace Telbeno.Lmo.UsaService
         public bool IsLocalDbSizeApproachingMaxLimit(bool localUsa, string userId) => throw new NotImplementedException();
         public bool IsLocalDbSizeLimitShowWarningOn(bool localUsa, string userId) => throw new NotImplementedException();
         public int SetLocalDbSizeLimitShowWarning(bool localUsa, string userId, bool settings) => throw new NotImplementedException();
-        public int DeleteAllEventsForUser(bool localUsa, string userId) => throw new NotImplementedException();
-        public int DeleteAllEventsForUserOlderThanGivenDate(bool localUsa, string userId, DateTime givenDate) => throw new NotImplementedException();
-        public int DeleteAllEventsForDocument(bool localUsa, string userId, string docId) => throw new NotImplementedException();
-        public int DeleteEvent(bool localUsa, string userId, string eventId) => throw new NotImplementedException();
-        public int DeleteEvents(bool localUsa, string userId, List<string> eventIds) => throw new NotImplementedException();
-        public int UpdateEvent(bool localUsa, string userId, LmoEvent lmoEvent) => throw new NotImplementedException();
-        public int InsertEvents(bool localUsa, string userId, string documentId, List<LmoEvent> lmoEvents) => throw new NotImplementedException();
-        public List<LmoEvent> GetEvents(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
-        public List<LmoEvent> GetActiveEvents(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => throw new NotImplementedException();
-        public string GetInitEventForLmoDocument(bool localUsa, string userId, string docId) => throw new NotImplementedException();
+
+        public int DeleteAllEventsForUser(bool localUsa, string userId) => Execute(localUsa, "DELETE FROM LmoEvent WHERE EventUser = @userId", new { userId });
+
+        public int DeleteAllEventsForUserOlderThanGivenDate(bool localUsa, string userId, DateTime givenDate) => Execute(localUsa, "DELETE FROM LmoEvent WHERE EventUser = @userId AND EventDateTime < @givenDate", new { userId, givenDate });
+
+        public int DeleteAllEventsForDocument(bool localUsa, string userId, string docId) => Execute(localUsa, "DELETE FROM LmoEvent WHERE EventDocument = @docId", new { docId });
+
+        public int DeleteEvent(bool localUsa, string userId, string eventId) => Execute(localUsa, "DELETE FROM LmoEvent WHERE EventID = @eventId", new { eventId });
+
+        public int DeleteEvents(bool localUsa, string userId, List<string> eventIds) => Execute(localUsa, "DELETE FROM LmoEvent WHERE EventID IN @eventIds", new { eventIds });
+
+        public int UpdateEvent(bool localUsa, string userId, LmoEvent lmoEvent) => Update(localUsa, lmoEvent);
+
+        /// <summary>
+        /// Stores each event on documentId under the caller; returns how many were stored.
+        /// </summary>
+        public int InsertEvents(bool localUsa, string userId, string documentId, List<LmoEvent> lmoEvents)
+        {
+            lmoEvents.ForEach(e => { e.EventDocument = documentId; e.EventUser = userId; });
+            return lmoEvents.Sum(e => Add(localUsa, e));
+        }
+
+        public List<LmoEvent> GetEvents(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => Page<LmoEvent>(localUsa, "EventDocument = @documentId", "EventText", "EventDateTime", pageSize, pageNum, ref count, filter, new { documentId });
+
+        public List<LmoEvent> GetActiveEvents(bool localUsa, string userId, string documentId, int pageSize, int pageNum, ref int count, string filter) => Page<LmoEvent>(localUsa, "EventDocument = @documentId AND NOT IsDeleted", "EventText", "EventDateTime", pageSize, pageNum, ref count, filter, new { documentId });
+
+        public string GetInitEventForLmoDocument(bool localUsa, string userId, string docId) => First<string>(localUsa, "SELECT EventID FROM LmoEvent WHERE EventDocument = @docId AND IFNULL(ParentEventID, '') = '' ORDER BY EventDateTime LIMIT 1", new { docId });
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using Xunit;
@@ -109,6 +110,40 @@ namespace Telbeno.Lmo.UsaService.Tests
             Assert.True(note.NoteBody == "new" && note.UserID == tag);
             Assert.Equal(1, Client.DeleteLmoNoteForPinnedItem(true, tag, tag));
             Assert.Null(Client.GetLmoNoteForPinnedItem(true, tag, tag));
+        }
+
+        private LmoEvent Event(string text, string parent, int year) => new LmoEvent { EventID = tag + text, ParentEventID = parent, EventText = text, EventDateTime = new DateTime(year, 1, 1) };
+
+        [Fact]
+        public void EventsAreStoredOnTheirDocumentListedEarliestFirstAndLeftOutOfTheActiveOnesWhenDeleted()
+        {
+            Assert.Equal(3, Client.InsertEvents(true, tag, tag, new List<LmoEvent> { Event("b", tag + "a", 2021), Event("a", null, 2020), Event("c", tag + "b", 2022) }));
+            var stored = Client.GetEvents(true, "u", tag, 0, 1, ref count, null);
+            Assert.Equal(new[] { "a", "b", "c" }, stored.Select(e => e.EventText));
+            Assert.True(stored[1].EventDocument == tag && stored[1].EventUser == tag && stored[1].ParentEventID == tag + "a");
+            Assert.Equal(tag + "a", Client.GetInitEventForLmoDocument(true, "u", tag));
+            Assert.Null(Client.GetInitEventForLmoDocument(true, "u", tag + "x"));
+            stored[1].IsDeleted = true;
+            Assert.Equal(1, Client.UpdateEvent(true, tag, stored[1]));
+            Assert.Equal(new[] { "a", "c" }, Client.GetActiveEvents(true, "u", tag, 0, 1, ref count, null).Select(e => e.EventText));
+            Assert.Equal("c", Client.GetEvents(true, "u", tag, 2, 2, ref count, null).Single().EventText);
+            Assert.Equal(3, count);
+            Assert.Single(Client.GetEvents(true, "u", tag, 0, 1, ref count, "B"));
+        }
+
+        [Fact]
+        public void EventsAreRemovedByIdListDocumentDateAndUser()
+        {
+            Client.InsertEvents(true, tag, tag, new List<LmoEvent> { Event("a", null, 2019), Event("b", null, 2020), Event("c", null, 2021) });
+            Client.InsertEvents(true, tag, tag + "2", new List<LmoEvent> { Event("d", null, 2019), Event("e", null, 2021), Event("f", null, 2022) });
+            Client.InsertEvents(true, tag + "u", tag + "3", new List<LmoEvent> { Event("g", null, 2018) });
+            Assert.Equal(1, Client.DeleteEvent(true, tag, tag + "a"));
+            Assert.Equal(0, Client.DeleteEvent(true, tag, tag + "a"));
+            Assert.Equal(2, Client.DeleteEvents(true, tag, new List<string> { tag + "b", tag + "d", tag + "x" }));
+            Assert.Equal(1, Client.DeleteAllEventsForDocument(true, tag, tag));
+            Assert.Equal(1, Client.DeleteAllEventsForUserOlderThanGivenDate(true, tag, new DateTime(2022, 1, 1)));
+            Assert.Equal(1, Client.DeleteAllEventsForUser(true, tag));
+            Assert.Equal(1, Client.DeleteAllEventsForUser(true, tag + "u"));
         }
     }
 }
