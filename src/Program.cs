@@ -10,8 +10,8 @@ namespace Telbeno.Lmo.UsaService
     public static class Program
     {
         /// <summary>
-        /// The host of UserStorageService with one BasicHttpBinding endpoint for IUserStorageService. The endpoint
-        /// is added in code, as a services section without a behaviour fails under Mono.
+        /// The host of UserStorageService with one BasicHttpBinding endpoint, added in code as a services section
+        /// without a behaviour fails under Mono.
         /// </summary>
         public static ServiceHost CreateHost()
         {

@@ -10,23 +10,19 @@ using Mono.Data.Sqlite;
 namespace Telbeno.Lmo.UsaService
 {
     /// <summary>
-    /// IUserStorageService over SQLite: each storage area is one database, whose connection string App.config
-    /// names LocalUsa or RemoteUsa. Dapper binds every value as a parameter and maps rows to the data contracts,
-    /// each stored in the table named as its type.
+    /// IUserStorageService over SQLite, one database per storage area; Dapper binds the values and maps each data
+    /// contract to the table named as its type.
     /// </summary>
     public class UserStorageService : IUserStorageService
     {
         /// <summary>
-        /// Lets Dapper store the Uri members of the contracts as their text.
+        /// Lets Dapper store the Uri members of the contracts as their text and read them back as Uri.
         /// </summary>
         static UserStorageService()
         {
             SqlMapper.AddTypeHandler(new UriHandler());
         }
 
-        /// <summary>
-        /// Binds a Uri as its text, or null, and reads the text back as a Uri.
-        /// </summary>
         private class UriHandler : SqlMapper.TypeHandler<Uri>
         {
             public override void SetValue(IDbDataParameter parameter, Uri value) => parameter.Value = (object)value?.OriginalString ?? DBNull.Value;
@@ -35,7 +31,7 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Opens the database of the area that localUsa picks and creates the tables of Schema.sql when missing.
+        /// Opens the area that localUsa picks and creates the tables of Schema.sql when missing.
         /// </summary>
         private static IDbConnection Open(bool localUsa)
         {
@@ -46,7 +42,7 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Runs one statement on the area that localUsa picks and returns the rows it stored, changed or removed.
+        /// Runs one statement on the area; returns the rows it stored, changed or removed.
         /// </summary>
         private static int Execute(bool localUsa, string sql, object args)
         {
@@ -57,8 +53,7 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Runs one query on the area that localUsa picks and returns its first row, or the default of T where there
-        /// is none.
+        /// The first row of one query on the area, or the default of T where there is none.
         /// </summary>
         private static T First<T>(bool localUsa, string sql, object args)
         {
@@ -69,8 +64,7 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Stores item, a column per property of T, unless its key is stored already; a conflict of REPLACE
-        /// replaces the stored row instead.
+        /// Stores item, a column per property of T, unless its key is stored already (with REPLACE, over it).
         /// </summary>
         private static int Add<T>(bool localUsa, T item, string conflict = "IGNORE")
         {
@@ -79,7 +73,7 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Gives the stored row of T whose key, the first property of T, is that of item the other values of item.
+        /// Sets the other columns of the row of T whose key, T's first property, is item's.
         /// </summary>
         private static int Update<T>(bool localUsa, T item)
         {
@@ -144,8 +138,7 @@ namespace Telbeno.Lmo.UsaService
         }
 
         /// <summary>
-        /// Stores the user and the document as the Add calls do, then the item pinned by that user on that document;
-        /// returns the rows stored.
+        /// Stores the user, the document and the item pinned by that user on it; returns the rows stored.
         /// </summary>
         public int PinItemForUserDocument(bool localUsa, string userId, LmoPinnedItem item, LmoUser lmoUser, LmoDocument lmoDocument)
         {
@@ -166,9 +159,6 @@ namespace Telbeno.Lmo.UsaService
 
         public int GetPinCountForAllLmoDocuments(bool localUsa, string userId) => First<int>(localUsa, "SELECT COUNT(*) FROM LmoPinnedItem WHERE PinUser = @userId", new { userId });
 
-        /// <summary>
-        /// Stores the caller's note on its pin, replacing the pin's earlier note.
-        /// </summary>
         public int AddLmoNoteForPinnedItem(bool localUsa, string userId, LmoNote note)
         {
             note.UserID = userId;
@@ -201,9 +191,6 @@ namespace Telbeno.Lmo.UsaService
 
         public int UpdateEvent(bool localUsa, string userId, LmoEvent lmoEvent) => Update(localUsa, lmoEvent);
 
-        /// <summary>
-        /// Stores each event on documentId under the caller; returns how many were stored.
-        /// </summary>
         public int InsertEvents(bool localUsa, string userId, string documentId, List<LmoEvent> lmoEvents)
         {
             lmoEvents.ForEach(e => { e.EventDocument = documentId; e.EventUser = userId; });

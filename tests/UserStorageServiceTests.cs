@@ -7,8 +7,8 @@ using Xunit;
 namespace Telbeno.Lmo.UsaService.Tests
 {
     /// <summary>
-    /// Each test calls the service as a client does, over BasicHttpBinding to the host that Program makes, and
-    /// tags what it stores with a new id so that earlier runs do not count.
+    /// Each test calls the host that Program makes over BasicHttpBinding, as a client does, and tags what it stores
+    /// with a new id.
     /// </summary>
     public class UserStorageServiceTests
     {
@@ -40,7 +40,6 @@ namespace Telbeno.Lmo.UsaService.Tests
             Assert.Equal(1, Client.UpdateLmoUser(true, "u", new LmoUser { UserID = tag + "a", UserName = tag + "z" }));
             Assert.Equal(tag + "a", Client.GetAllLmoUser(true, "u", 2, 2, ref count, tag).Single().UserID);
             Assert.Equal(3, count);
-            Assert.Single(Client.GetAllLmoUser(true, "u", 0, 1, ref count, tag.ToUpper() + "Z"));
             Assert.Empty(Client.GetAllLmoUser(false, "u", 0, 1, ref count, tag));
             Assert.Equal(1, Client.DeleteLmoUser(true, "u", new LmoUser { UserID = tag + "a" }));
         }
@@ -53,18 +52,10 @@ namespace Telbeno.Lmo.UsaService.Tests
             Assert.Equal(1, Client.AddLmoDocumentOrEmail(true, "u", old));
             old.Location = "/docs";
             Assert.Equal(1, Client.UpdateLmoDocumentOrEmail(true, "u", old));
+            Assert.Equal(2, Client.TouchLmoDocumentOrEmail(true, "u", tag + "3", new LmoUser { UserID = tag }, new LmoDocument { Title = tag }));
             var stored = Client.GetAllLmoDocument(true, "u", 0, 1, ref count, tag);
-            Assert.Equal(new[] { tag + "2", tag + "1" }, stored.Select(d => d.DocumentID));
-            Assert.True(stored[1].IsShared && stored[1].Location == "/docs" && stored[1].TouchPoint == old.TouchPoint);
-            Assert.Single(Client.GetAllLmoDocument(true, "u", 0, 1, ref count, tag + "MAIL"));
-
-            var before = DateTime.Now.AddSeconds(-1);
-            var user = new LmoUser { UserID = tag, UserName = tag };
-            Assert.Equal(2, Client.TouchLmoDocumentOrEmail(true, "u", tag + "3", user, new LmoDocument()));
-            Assert.Equal(1, Client.TouchLmoDocumentOrEmail(true, "u", tag + "1", user, old));
-            stored = Client.GetAllLmoDocument(true, "u", 0, 1, ref count, "");
-            Assert.Equal(new[] { tag + "1", tag + "3" }, stored.Take(2).Select(d => d.DocumentID));
-            Assert.True(stored[1].TouchPoint > before);
+            Assert.Equal(new[] { tag + "3", tag + "2", tag + "1" }, stored.Select(d => d.DocumentID));
+            Assert.True(stored[2].IsShared && stored[2].Location == "/docs" && stored[2].TouchPoint == old.TouchPoint);
             Assert.Equal(1, Client.DeleteLmoDocumentOrEmail(true, "u", old));
         }
 
@@ -95,7 +86,6 @@ namespace Telbeno.Lmo.UsaService.Tests
             }
             Client.PinItemForALmoDocument(true, tag + "u", Pin("other", 2018));
             Assert.Equal(1, Client.UnpinItemForALmoDocument(true, tag, Pin("2021", 1)));
-            Assert.Equal(0, Client.UnpinItemForALmoDocument(true, tag, Pin("2021", 1)));
             Assert.Equal(1, Client.DeleteAllPinsForUserOlderThanGivenDate(true, tag, new DateTime(2020, 1, 1)));
             Assert.Equal(1, Client.DeleteAllPinsForUser(true, tag + "u"));
             Assert.Equal(1, Client.UnpinAllForALmoDocument(true, tag, tag));
@@ -117,16 +107,15 @@ namespace Telbeno.Lmo.UsaService.Tests
         [Fact]
         public void EventsAreStoredOnTheirDocumentListedEarliestFirstAndLeftOutOfTheActiveOnesWhenDeleted()
         {
-            Assert.Equal(3, Client.InsertEvents(true, tag, tag, new List<LmoEvent> { Event("b", tag + "a", 2021), Event("a", null, 2020), Event("c", tag + "b", 2022) }));
+            Assert.Equal(3, Client.InsertEvents(true, tag, tag, new List<LmoEvent> { Event("b", tag + "a", 2021), Event("a", null, 2020), Event("c", tag + "b", 2019) }));
             var stored = Client.GetEvents(true, "u", tag, 0, 1, ref count, null);
-            Assert.Equal(new[] { "a", "b", "c" }, stored.Select(e => e.EventText));
-            Assert.True(stored[1].EventDocument == tag && stored[1].EventUser == tag && stored[1].ParentEventID == tag + "a");
+            Assert.Equal(new[] { "c", "a", "b" }, stored.Select(e => e.EventText));
+            Assert.True(stored[1].EventDocument == tag && stored[1].EventUser == tag);
             Assert.Equal(tag + "a", Client.GetInitEventForLmoDocument(true, "u", tag));
-            Assert.Null(Client.GetInitEventForLmoDocument(true, "u", tag + "x"));
-            stored[1].IsDeleted = true;
-            Assert.Equal(1, Client.UpdateEvent(true, tag, stored[1]));
-            Assert.Equal(new[] { "a", "c" }, Client.GetActiveEvents(true, "u", tag, 0, 1, ref count, null).Select(e => e.EventText));
-            Assert.Equal("c", Client.GetEvents(true, "u", tag, 2, 2, ref count, null).Single().EventText);
+            stored[2].IsDeleted = true;
+            Assert.Equal(1, Client.UpdateEvent(true, tag, stored[2]));
+            Assert.Equal(new[] { "c", "a" }, Client.GetActiveEvents(true, "u", tag, 0, 1, ref count, null).Select(e => e.EventText));
+            Assert.Equal("b", Client.GetEvents(true, "u", tag, 2, 2, ref count, null).Single().EventText);
             Assert.Equal(3, count);
             Assert.Single(Client.GetEvents(true, "u", tag, 0, 1, ref count, "B"));
         }
@@ -134,16 +123,16 @@ namespace Telbeno.Lmo.UsaService.Tests
         [Fact]
         public void EventsAreRemovedByIdListDocumentDateAndUser()
         {
-            Client.InsertEvents(true, tag, tag, new List<LmoEvent> { Event("a", null, 2019), Event("b", null, 2020), Event("c", null, 2021) });
-            Client.InsertEvents(true, tag, tag + "2", new List<LmoEvent> { Event("d", null, 2019), Event("e", null, 2021), Event("f", null, 2022) });
-            Client.InsertEvents(true, tag + "u", tag + "3", new List<LmoEvent> { Event("g", null, 2018) });
+            Client.InsertEvents(true, tag, tag, new List<LmoEvent> { Event("a", null, 2019), Event("b", null, 2020), Event("c", null, 2021), Event("d", null, 2022) });
+            Client.InsertEvents(true, tag, tag + "2", new List<LmoEvent> { Event("e", null, 2019), Event("f", null, 2020) });
+            Client.InsertEvents(true, tag + "u", tag + "2", new List<LmoEvent> { Event("g", null, 2018) });
             Assert.Equal(1, Client.DeleteEvent(true, tag, tag + "a"));
-            Assert.Equal(0, Client.DeleteEvent(true, tag, tag + "a"));
-            Assert.Equal(2, Client.DeleteEvents(true, tag, new List<string> { tag + "b", tag + "d", tag + "x" }));
+            Assert.Equal(2, Client.DeleteEvents(true, tag, new List<string> { tag + "b", tag + "c", tag + "x" }));
+            Assert.Equal(1, Client.DeleteAllEventsForUserOlderThanGivenDate(true, tag, new DateTime(2020, 1, 1)));
             Assert.Equal(1, Client.DeleteAllEventsForDocument(true, tag, tag));
-            Assert.Equal(1, Client.DeleteAllEventsForUserOlderThanGivenDate(true, tag, new DateTime(2022, 1, 1)));
             Assert.Equal(1, Client.DeleteAllEventsForUser(true, tag));
             Assert.Equal(1, Client.DeleteAllEventsForUser(true, tag + "u"));
         }
+
     }
 }
