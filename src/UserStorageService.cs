@@ -169,15 +169,35 @@ namespace Telbeno.Lmo.UsaService
 
         public int DeleteLmoNoteForPinnedItem(bool localUsa, string userId, string pinId) => Execute(localUsa, "DELETE FROM LmoNote WHERE PinID = @pinId", new { pinId });
 
-        // Database space: not served yet, each answers with a fault.
-        public long GetCurrentLocalDbSpaceUsage(bool localUsa, string userId) => throw new NotImplementedException();
-        public int SetLocalDbSpaceUsageLimit(bool localUsa, string userId, long spaceInBytes) => throw new NotImplementedException();
-        public long GetLocalDbSpaceUsageLimit(bool localUsa, string userId) => throw new NotImplementedException();
-        public long GetFreeDiskSpaceAvailableForLocalDb(bool localUsa, string userId) => throw new NotImplementedException();
-        public bool IsLocalDbSizeReachedMaxLimit(bool localUsa, string userId) => throw new NotImplementedException();
-        public bool IsLocalDbSizeApproachingMaxLimit(bool localUsa, string userId) => throw new NotImplementedException();
-        public bool IsLocalDbSizeLimitShowWarningOn(bool localUsa, string userId) => throw new NotImplementedException();
-        public int SetLocalDbSizeLimitShowWarning(bool localUsa, string userId, bool settings) => throw new NotImplementedException();
+        /// <summary>
+        /// The path of the database file of the area that localUsa picks.
+        /// </summary>
+        private static string DatabaseFile(bool localUsa) => First<string>(localUsa, "SELECT file FROM pragma_database_list", null);
+
+        /// <summary>
+        /// The usage of the area's database as a share of its limit, or 0 while no limit is set.
+        /// </summary>
+        private double UsageOfLimit(bool localUsa, string userId)
+        {
+            var limit = GetLocalDbSpaceUsageLimit(localUsa, userId);
+            return limit > 0 ? (double)GetCurrentLocalDbSpaceUsage(localUsa, userId) / limit : 0;
+        }
+
+        public long GetCurrentLocalDbSpaceUsage(bool localUsa, string userId) => new FileInfo(DatabaseFile(localUsa)).Length;
+
+        public int SetLocalDbSpaceUsageLimit(bool localUsa, string userId, long spaceInBytes) => Execute(localUsa, "INSERT OR REPLACE INTO Setting VALUES ('SpaceUsageLimit', @spaceInBytes)", new { spaceInBytes });
+
+        public long GetLocalDbSpaceUsageLimit(bool localUsa, string userId) => First<long>(localUsa, "SELECT Value FROM Setting WHERE Name = 'SpaceUsageLimit'", null);
+
+        public long GetFreeDiskSpaceAvailableForLocalDb(bool localUsa, string userId) => new DriveInfo(DatabaseFile(localUsa)).AvailableFreeSpace;
+
+        public bool IsLocalDbSizeReachedMaxLimit(bool localUsa, string userId) => UsageOfLimit(localUsa, userId) >= 1;
+
+        public bool IsLocalDbSizeApproachingMaxLimit(bool localUsa, string userId) => UsageOfLimit(localUsa, userId) >= 0.9;
+
+        public bool IsLocalDbSizeLimitShowWarningOn(bool localUsa, string userId) => First<bool?>(localUsa, "SELECT Value FROM Setting WHERE Name = 'ShowWarning'", null) ?? true;
+
+        public int SetLocalDbSizeLimitShowWarning(bool localUsa, string userId, bool settings) => Execute(localUsa, "INSERT OR REPLACE INTO Setting VALUES ('ShowWarning', @settings)", new { settings });
 
         public int DeleteAllEventsForUser(bool localUsa, string userId) => Execute(localUsa, "DELETE FROM LmoEvent WHERE EventUser = @userId", new { userId });
 

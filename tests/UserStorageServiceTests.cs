@@ -134,5 +134,19 @@ namespace Telbeno.Lmo.UsaService.Tests
             Assert.Equal(1, Client.DeleteAllEventsForUser(true, tag + "u"));
         }
 
+        [Fact]
+        public void WithALimitSetItIsApproachedFromNinetyPercentAndReachedAtTheUsageAndTheWarningFlagIsKept()
+        {
+            var usage = Client.GetCurrentLocalDbSpaceUsage(false, "u");
+            Assert.True(usage > 0 && Client.GetFreeDiskSpaceAvailableForLocalDb(false, "u") > 0);
+            Assert.Equal(1, Client.SetLocalDbSpaceUsageLimit(false, "u", 0));
+            Assert.False(Client.IsLocalDbSizeApproachingMaxLimit(false, "u"));
+            Client.SetLocalDbSpaceUsageLimit(false, "u", usage + 1);
+            Assert.True(Client.IsLocalDbSizeApproachingMaxLimit(false, "u") && !Client.IsLocalDbSizeReachedMaxLimit(false, "u"));
+            Client.SetLocalDbSpaceUsageLimit(false, "u", usage);
+            Assert.True(Client.IsLocalDbSizeReachedMaxLimit(false, "u"));
+            Client.SetLocalDbSizeLimitShowWarning(false, "u", false);
+            Assert.False(Client.IsLocalDbSizeLimitShowWarningOn(false, "u"));
+        }
     }
 }
